@@ -120,7 +120,7 @@ public class SkyboxGradient	: MonoBehaviour {
 				side.SetPixel(a,b2,c);
 				side.SetPixel(b,b2,c);
 				
-				i = Mathf.Acos( paraY/len );
+				i = Mathf.Acos( Mathf.Sqrt(paraY)/len );
 				
 				c = MultiColorLerp(i / Mathf.PI);
 				
