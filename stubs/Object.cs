@@ -15,14 +15,14 @@ namespace UnityEngine {
 			return (object)o != null && !o.destroyed;
 		}
 
-		// a live copy of the original's GameObject, each component its own
+		// a live copy of the original component's GameObject, each component its own
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) {
-			var source = original is Component ? ((Component)original).gameObject : (GameObject)original;
+			var source = ((Component)original).gameObject;
 			var copy = new GameObject(source.name + "(Clone)");
 			foreach(var c in source.components.Skip(1)) copy.components.Add(c.CopyTo(copy));
 			copy.transform.position = position;
 			copy.transform.rotation = rotation;
-			return original is Component ? copy.GetComponent(original.GetType()) : copy;
+			return copy.GetComponent(original.GetType());
 		}
 
 		public static void Destroy(Object obj) {
