@@ -10,8 +10,9 @@ public static class Program {
 		GUI.typed = args[1];
 		foreach(var key in args.Skip(3)) Input.held.Add(Enum.Parse<KeyCode>(key));
 		var frames = int.Parse(args[2]);
+		// the click lasts one frame
+		GUI.clicked = "Generate";
 		for(var frame = 0; frame < frames; frame++) {
-			if(frame == 0) GUI.clicked = "Generate";
 			PlayerLoop.Frame();
 			if(frame == 0) Console.WriteLine(Scenes.generated(manager) ? "seed " + manager.gen.seed + ", player starts at " + manager.player.position : "no world");
 		}
