@@ -69,10 +69,6 @@ namespace UnityEngine {
 			return (T)(object)gameObject.GetComponent(typeof(T));
 		}
 
-		public Component GetComponent(Type type) {
-			return gameObject.GetComponent(type);
-		}
-
 		internal virtual Component CopyTo(GameObject go) {
 			var c = (Component)MemberwiseClone();
 			c.gameObject = go;

@@ -60,15 +60,15 @@ public class ChunkManager : MonoBehaviour {
 					if(this.chunks[chunkCounter]) {
 						//update chunk mesh if player moves to next chunk
 						var xPos = this.chunks[chunkCounter].position;
-						var mesh = ((MeshFilter)this.chunks[chunkCounter].GetComponent(typeof(MeshFilter))).mesh;
-						var col = ((MeshCollider)this.chunks[chunkCounter].GetComponent(typeof(MeshCollider))).sharedMesh;
+						var mesh = this.chunks[chunkCounter].GetComponent<MeshFilter>().mesh;
+						var col = this.chunks[chunkCounter].GetComponent<MeshCollider>().sharedMesh;
 						
 						if(xPos.x <= (this.chunkSize.x * this.cDist) + this.centerPos.x &&
 						xPos.z <= (this.chunkSize.z * this.cDist) + this.centerPos.y &&
 						xPos.x >= (-this.chunkSize.x * this.cDist) + this.centerPos.x &&
 						xPos.z >= (-this.chunkSize.z * this.cDist) + this.centerPos.y &&
 						col != mesh) {
-							((MeshCollider)this.chunks[chunkCounter].GetComponent(typeof(MeshCollider))).sharedMesh = mesh;
+							this.chunks[chunkCounter].GetComponent<MeshCollider>().sharedMesh = mesh;
 							go = this.canGen();
 						}
 						
@@ -76,7 +76,7 @@ public class ChunkManager : MonoBehaviour {
 						col = null;
 					} else {
 						this.chunks[chunkCounter] = (Transform)Instantiate(this.chunk, new Vector3(x * this.chunkSize.x, 0, z * this.chunkSize.z), Quaternion.identity);
-						gen.generateChunk(this.chunks[chunkCounter].position,((MeshFilter)this.chunks[chunkCounter].GetComponent(typeof(MeshFilter))).mesh, this.chunkSize, this.seed);
+						gen.generateChunk(this.chunks[chunkCounter].position,this.chunks[chunkCounter].GetComponent<MeshFilter>().mesh, this.chunkSize, this.seed);
 						go = this.canGen();
 					}
 				}
@@ -112,7 +112,7 @@ public class ChunkManager : MonoBehaviour {
 			//move the chunks array:
 			var start = zDif * this.loop * 2 + xDif;
 			var dim = this.loop*2;
-			var len = (int)(dim * dim);
+			var len = dim * dim;
 			var initial = 0;
 			var end = len;
 			var step = 1;
@@ -126,7 +126,7 @@ public class ChunkManager : MonoBehaviour {
 				//create/destroy chunks:
 				if(i < start || i >= (len + start) || ((xDif < 0) && i%(dim) == dim -1 ) || ((xDif > 0) && i%(dim) == 0)) {
 					if(this.chunks[i]) {
-						Destroy((GameObject)((Transform)this.chunks[i]).gameObject);
+						Destroy(this.chunks[i].gameObject);
 						this.chunks[i] = null;
 					}
 				}
@@ -165,8 +165,8 @@ public class ChunkManager : MonoBehaviour {
 	
 	public virtual void OnGUI() {
 		if(!this.seedSelected) {
-			this.seedString = GUI.TextField(new Rect((float)(Screen.width / 2),(float)0,(float)(Screen.width / 2),(float)30), seedString, 9);
-			if(GUI.Button(new Rect(0,0,(float)(Screen.width / 2),(float)30),"Generate")){
+			this.seedString = GUI.TextField(new Rect(Screen.width / 2,0,Screen.width / 2,30), seedString, 9);
+			if(GUI.Button(new Rect(0,0,Screen.width / 2,30),"Generate")){
 				if(this.seedString != String.Empty){
 					this.seed = Int32.Parse(this.seedString);
 				} else {
@@ -177,10 +177,10 @@ public class ChunkManager : MonoBehaviour {
 				
 				var StartX = 0;
 				gen.seed = this.seed;
-				while(gen.getHeight( (int)(StartX), 0 ) < this.startHeight) {
+				while(gen.getHeight( StartX, 0 ) < this.startHeight) {
 					StartX = (int)(StartX + this.chunkSize.x);
 				}
-				float StartY = gen.getHeight((int)(StartX), 0) + 15;
+				float StartY = gen.getHeight(StartX, 0) + 15;
 				if(gen.blockIndex.topDown == true) StartY = 1.5f;
 				this.player.transform.position = new Vector3(StartX, StartY, 0); 
 		
