@@ -27,7 +27,7 @@ public class ChunkManager : MonoBehaviour {
 	public Vector3 chunkSize = new Vector3 (30.0f, 100.0f, 30.0f);
 	
 	private int lastFrame;
-	private int crc;
+	private int chunksLeft;
 	public int chunksPerFrame = 1;
 	public int buff = 1;
 	
@@ -59,14 +59,14 @@ public class ChunkManager : MonoBehaviour {
 				if(go && Vector2.Distance(pos,this.centerPos) <= this.radius) {
 					if(this.chunks[chunkCounter]) {
 						//update chunk mesh if player moves to next chunk
-						var xPos = this.chunks[chunkCounter].position;
+						var chunkPos = this.chunks[chunkCounter].position;
 						var mesh = this.chunks[chunkCounter].GetComponent<MeshFilter>().mesh;
 						var col = this.chunks[chunkCounter].GetComponent<MeshCollider>().sharedMesh;
 						
-						if(xPos.x <= (this.chunkSize.x * this.cDist) + this.centerPos.x &&
-						xPos.z <= (this.chunkSize.z * this.cDist) + this.centerPos.y &&
-						xPos.x >= (-this.chunkSize.x * this.cDist) + this.centerPos.x &&
-						xPos.z >= (-this.chunkSize.z * this.cDist) + this.centerPos.y &&
+						if(chunkPos.x <= (this.chunkSize.x * this.cDist) + this.centerPos.x &&
+						chunkPos.z <= (this.chunkSize.z * this.cDist) + this.centerPos.y &&
+						chunkPos.x >= (-this.chunkSize.x * this.cDist) + this.centerPos.x &&
+						chunkPos.z >= (-this.chunkSize.z * this.cDist) + this.centerPos.y &&
 						col != mesh) {
 							this.chunks[chunkCounter].GetComponent<MeshCollider>().sharedMesh = mesh;
 							go = this.canGen();
@@ -149,12 +149,12 @@ public class ChunkManager : MonoBehaviour {
 	//checks if a new chunk can be generated:
 	public virtual bool canGen() {
 		bool canGenerate;
-		if(this.lastFrame < Time.frameCount || this.crc != 0) {
+		if(this.lastFrame < Time.frameCount || this.chunksLeft != 0) {
 			if(this.lastFrame < Time.frameCount) {
 				this.lastFrame = Time.frameCount + this.buff;
-				this.crc = this.chunksPerFrame;
+				this.chunksLeft = this.chunksPerFrame;
 			} else {
-				this.crc -= 1;
+				this.chunksLeft -= 1;
 			}
 			canGenerate = true;
 		} else {
