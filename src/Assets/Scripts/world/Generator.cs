@@ -122,7 +122,7 @@ public class Generator : MonoBehaviour {
 	{
 		var a = unchecked((int)0x9e3779b9 + x);
 		var b = unchecked((int)0x9e3779b9 + y);
-		var c = unchecked((int)seedToUse);
+		var c = seedToUse;
 		
 		a = a-b; 
 		a = a-c; 
@@ -250,19 +250,19 @@ public class Generator : MonoBehaviour {
 		if(t2<0) n0 = 0.0f; 
 		else { 
 			t2 *= t2; 
-			n0 = t2 * t2 * this.dot(this.grad3[((int)gi0)],(float)x0,(float)y0);  // (x,y) of grad3 used for 2D gradient 
+			n0 = t2 * t2 * this.dot(this.grad3[gi0],(float)x0,(float)y0);  // (x,y) of grad3 used for 2D gradient 
 		}
 		double t1 = 0.5f - x1 * x1 - y1 * y1; 
 		if(t1<0) n1 = 0.0f; 
 		else { 
 			t1 *= t1; 
-			n1 = t1 * t1 * this.dot(this.grad3[((int)gi1)],(float)x1,(float)y1); 
+			n1 = t1 * t1 * this.dot(this.grad3[gi1],(float)x1,(float)y1); 
 		}
 		double t0 = 0.5f - x2 *x2 - y2 * y2; 
 		if(t0 <0) n2 = 0.0f;
 		else { 
 			t0 *= t0; 
-			n2 = t0 * t0 * this.dot(this.grad3[((int)gi2)],(float)x2,(float)y2); 
+			n2 = t0 * t0 * this.dot(this.grad3[gi2],(float)x2,(float)y2); 
 		}
 
 		// Add contributions from each corner to get the final noise value.
@@ -339,10 +339,10 @@ public class Generator : MonoBehaviour {
 						var val = voxmap[(int)(xhelp*((chunkSize.x + 2)*chunkSize.y) + zhelp*chunkSize.y + y)] - 1;
 						//left
 						if(voxmap[(int)((xhelp-1)*((chunkSize.x + 2)*chunkSize.y) + zhelp*chunkSize.y + y)] == 0) {
-							verts.Add(new Vector3((float)(xhelp - 1),(float)(y),(float)(zhelp - 1)));
-							verts.Add(new Vector3((float)(xhelp - 1),(float)(y),(float)(zhelp)));
-							verts.Add(new Vector3((float)(xhelp - 1),(float)(y + 1),(float)(zhelp)));
-							verts.Add(new Vector3((float)(xhelp - 1),(float)(y + 1),(float)(zhelp - 1)));
+							verts.Add(new Vector3(xhelp - 1,y,zhelp - 1));
+							verts.Add(new Vector3(xhelp - 1,y,zhelp));
+							verts.Add(new Vector3(xhelp - 1,y + 1,zhelp));
+							verts.Add(new Vector3(xhelp - 1,y + 1,zhelp - 1));
 							uv.Add(this.blockIndex.getVector(1.0f,0.0f,val,0)); 
 							uv.Add(this.blockIndex.getVector(0.0f,0.0f,val,0)); 
 							uv.Add(this.blockIndex.getVector(0.0f,1.0f,val,0)); 
@@ -357,10 +357,10 @@ public class Generator : MonoBehaviour {
 						}
 						//right
 						if(voxmap[(int)((xhelp+1)*((chunkSize.x + 2)*chunkSize.y) + zhelp*chunkSize.y + y)] == 0) {
-							verts.Add(new Vector3((float)(xhelp),(float)(y),(float)(zhelp - 1)));
-							verts.Add(new Vector3((float)(xhelp),(float)(y + 1),(float)(zhelp)));
-							verts.Add(new Vector3((float)(xhelp),(float)(y),(float)(zhelp)));
-							verts.Add(new Vector3((float)(xhelp),(float)(y + 1),(float)(zhelp - 1)));
+							verts.Add(new Vector3(xhelp,y,zhelp - 1));
+							verts.Add(new Vector3(xhelp,y + 1,zhelp));
+							verts.Add(new Vector3(xhelp,y,zhelp));
+							verts.Add(new Vector3(xhelp,y + 1,zhelp - 1));
 							uv.Add(this.blockIndex.getVector(0.0f,0.0f,val,1));
 							uv.Add(this.blockIndex.getVector(1.0f,1.0f,val,1));
 							uv.Add(this.blockIndex.getVector(1.0f,0.0f,val,1));
@@ -375,10 +375,10 @@ public class Generator : MonoBehaviour {
 						}
 						//back
 						if(voxmap[(int)(xhelp*((chunkSize.x + 2)*chunkSize.y) + (zhelp-1)*chunkSize.y + y)] == 0) {
-							verts.Add(new Vector3((float)(xhelp - 1),(float)(y),(float)(zhelp - 1)));
-							verts.Add(new Vector3((float)(xhelp),(float)(y + 1),(float)(zhelp - 1)));
-							verts.Add(new Vector3((float)(xhelp),(float)(y),(float)(zhelp - 1)));
-							verts.Add(new Vector3((float)(xhelp - 1),(float)(y + 1),(float)(zhelp - 1)));
+							verts.Add(new Vector3(xhelp - 1,y,zhelp - 1));
+							verts.Add(new Vector3(xhelp,y + 1,zhelp - 1));
+							verts.Add(new Vector3(xhelp,y,zhelp - 1));
+							verts.Add(new Vector3(xhelp - 1,y + 1,zhelp - 1));
 							uv.Add(this.blockIndex.getVector(0.0f,0.0f,val,2));
 							uv.Add(this.blockIndex.getVector(1.0f,1.0f,val,2));
 							uv.Add(this.blockIndex.getVector(1.0f,0.0f,val,2));
@@ -393,10 +393,10 @@ public class Generator : MonoBehaviour {
 						}
 						//front
 						if(voxmap[(int)(xhelp*((chunkSize.x + 2)*chunkSize.y) + (zhelp+1)*chunkSize.y + y)] == 0) {
-							verts.Add(new Vector3((float)(xhelp - 1),(float)(y),(float)(zhelp)));
-							verts.Add(new Vector3((float)(xhelp),(float)(y),(float)(zhelp)));
-							verts.Add(new Vector3((float)(xhelp),(float)(y + 1),(float)(zhelp)));
-							verts.Add(new Vector3((float)(xhelp - 1),(float)(y + 1),(float)(zhelp)));
+							verts.Add(new Vector3(xhelp - 1,y,zhelp));
+							verts.Add(new Vector3(xhelp,y,zhelp));
+							verts.Add(new Vector3(xhelp,y + 1,zhelp));
+							verts.Add(new Vector3(xhelp - 1,y + 1,zhelp));
 							uv.Add(this.blockIndex.getVector(1.0f,0.0f,val,3));
 							uv.Add(this.blockIndex.getVector(0.0f,0.0f,val,3));
 							uv.Add(this.blockIndex.getVector(0.0f,1.0f,val,3));
@@ -411,10 +411,10 @@ public class Generator : MonoBehaviour {
 						}
 						//bottom
 						if(y-1 == -1 || voxmap[(int)(xhelp*((chunkSize.x + 2)*chunkSize.y) + zhelp*chunkSize.y + y - 1)] == 0) {
-							verts.Add(new Vector3((float)(xhelp - 1),(float)(y),(float)(zhelp - 1)));
-							verts.Add(new Vector3((float)(xhelp),(float)(y),(float)(zhelp)));
-							verts.Add(new Vector3((float)(xhelp - 1),(float)(y),(float)(zhelp)));
-							verts.Add(new Vector3((float)(xhelp),(float)(y),(float)(zhelp - 1)));
+							verts.Add(new Vector3(xhelp - 1,y,zhelp - 1));
+							verts.Add(new Vector3(xhelp,y,zhelp));
+							verts.Add(new Vector3(xhelp - 1,y,zhelp));
+							verts.Add(new Vector3(xhelp,y,zhelp - 1));
 							uv.Add(this.blockIndex.getVector(0.0f,0.0f,val,4));
 							uv.Add(this.blockIndex.getVector(1.0f,1.0f,val,4));
 							uv.Add(this.blockIndex.getVector(1.0f,0.0f,val,4));
@@ -429,10 +429,10 @@ public class Generator : MonoBehaviour {
 						}
 						//top
 						if(y+1 > chunkSize.y-1 || voxmap[(int)(xhelp*((chunkSize.x + 2)*chunkSize.y) + zhelp*chunkSize.y + y + 1)] == 0) {
-							verts.Add(new Vector3((float)(xhelp - 1),(float)(y + 1),(float)(zhelp - 1)));
-							verts.Add(new Vector3((float)(xhelp - 1),(float)(y + 1),(float)(zhelp)));
-							verts.Add(new Vector3((float)(xhelp),(float)(y + 1),(float)(zhelp)));
-							verts.Add(new Vector3((float)(xhelp),(float)(y + 1),(float)(zhelp - 1)));
+							verts.Add(new Vector3(xhelp - 1,y + 1,zhelp - 1));
+							verts.Add(new Vector3(xhelp - 1,y + 1,zhelp));
+							verts.Add(new Vector3(xhelp,y + 1,zhelp));
+							verts.Add(new Vector3(xhelp,y + 1,zhelp - 1));
 							uv.Add(this.blockIndex.getVector(0.0f,1.0f,val,5)); 
 							uv.Add(this.blockIndex.getVector(1.0f,1.0f,val,5)); 
 							uv.Add(this.blockIndex.getVector(1.0f,0.0f,val,5)); 
