@@ -304,12 +304,12 @@ public class Generator : MonoBehaviour {
 		//because chunk x and z is 32 to 30:
 		float xp = pos.x - 1;
 		float zp = pos.z - 1;
-		for(var z = 0; z < (chunkSize.x + 4); z++) {
-			for(var i = 0; i < (chunkSize.z  + 4); i++) {
+		for(var x = 0; x < (chunkSize.x + 4); x++) {
+			for(var z = 0; z < (chunkSize.z  + 4); z++) {
 				//generate terrain for the 2d height map:
-				float gx = xp - 2 + z;
-				float gz = zp - 2 + i;
-				hMap1stLayer[(int)(z*(chunkSize.x + 4) + i)] = this.getHeight((int)gx,(int)gz);
+				float gx = xp - 2 + x;
+				float gz = zp - 2 + z;
+				hMap1stLayer[(int)(x*(chunkSize.x + 4) + z)] = this.getHeight((int)gx,(int)gz);
 			}
 		}
 		
