@@ -291,9 +291,6 @@ public class Generator : MonoBehaviour {
 		var verts = new Array();
 		var uv = new Array();
 		var tris = new Array();
-		Vector3[] tempV = null;
-		Vector2[] tempU = null;
-		int[] tempT = null;
 		var count = 0;
 		
 		//generate one layer more all around to remove faces
@@ -450,13 +447,10 @@ public class Generator : MonoBehaviour {
 			}
 		}
 		
-		tempV = (Vector3[])verts.ToBuiltin(typeof(Vector3));
-		tempU = (Vector2[])uv.ToBuiltin(typeof(Vector2));
-		tempT = (int[])tris.ToBuiltin(typeof(int));
 		mesh.Clear();
-		mesh.vertices = tempV;
-		mesh.uv = tempU;
-		mesh.triangles = tempT;
+		mesh.vertices = (Vector3[])verts.ToBuiltin(typeof(Vector3));
+		mesh.uv = (Vector2[])uv.ToBuiltin(typeof(Vector2));
+		mesh.triangles = (int[])tris.ToBuiltin(typeof(int));
 		// recalulate the normals sot lighting works correctly
 		mesh.RecalculateNormals();
 		//remove local vars to clean memory
@@ -465,9 +459,6 @@ public class Generator : MonoBehaviour {
 		verts = null;
 		uv = null;
 		tris = null;
-		tempV = null;
-		tempU = null;
-		tempT = null;
 	}
 
 }
