@@ -25,7 +25,7 @@ public class originalGenerator : Generator {
 		
 		total = Mathf.Floor((float)total);
 		
-		total += Mathf.Floor(50);
+		total += 50;
 		return (int)total;
 	}
 	
