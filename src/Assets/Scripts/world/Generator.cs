@@ -270,7 +270,7 @@ public class Generator : MonoBehaviour {
 		return 70.0f * (n0 + n1 + n2); 
 	}
 	/// <summary>
-	/// Populate the mesh in Generates a chunk
+	/// Generates a chunk and populates its mesh
 	/// </summary>
 	/// <returns>
 	/// The chunk.
